@@ -700,11 +700,11 @@ namespace KingshopAutoSync
                       // seeding list, so the switch then reads as false without being written.
                       int.TryParse(ex, out i);
                       // A blank AutoDownloadOnlineGoods entry is seeded from ExecutionMode: if the
-                      // stored mode is 库存同步, 订单及库存同步 or the value 4, the getter writes "1" back to
+                      // stored mode is 仅同步库存, 同步库存并下载订单 or 同步库存并下载订单并自动配货 (4), the getter writes "1" back to
                       // the profile and returns true. Once the entry holds any text, the mode is
                       // never consulted again, and the setter always writes an explicit "1" or
                       // "0".
-                      if (new[] {(int) EExecutionMode.库存同步, (int) EExecutionMode.订单及库存同步, 4 }.Contains(i))
+                      if (new[] {(int) EExecutionMode.仅同步库存, (int) EExecutionMode.同步库存并下载订单, 4 }.Contains(i))
                       {
                           str = "1";
                           Utils.WriteToPrivateProfile("KingshopAutoSync", "KingshopAutoSyncService", "AutoDownloadOnlineGoods", str);

@@ -45,6 +45,7 @@ namespace KingshopAutoSync
             {
                 MessageBox.Show("程序已运行!");
             }
+            GC.KeepAlive(mutex);
         }
     }
 }

@@ -28,25 +28,27 @@ namespace KingshopAutoSync
                 IWindowsFormsEditorService wfes = (IWindowsFormsEditorService)provider.GetService(typeof(IWindowsFormsEditorService));
                 if (wfes != null)
                 {
-                    DataConnectionDialog dialog = new DataConnectionDialog();
-                    //添加SqlServer数据源
-                    dialog.DataSources.Add(DataSource.SqlDataSource);
-
-                    //设置需要显示的数据源
-                    dialog.SelectedDataSource = DataSource.SqlDataSource;
-                    dialog.SelectedDataProvider = DataProvider.SqlDataProvider;
-
-                    // Prefills the dialog with the current connection string so the user edits
-                    // rather than retypes it.
-                    if (value != null) dialog.ConnectionString = value.ToString();
-
-                    if (DataConnectionDialog.Show(dialog, null) == DialogResult.OK)
+                    using (DataConnectionDialog dialog = new DataConnectionDialog())
                     {
-                        return dialog.ConnectionString;
-                    }
+                        //添加SqlServer数据源
+                        dialog.DataSources.Add(DataSource.SqlDataSource);
 
-                    // Cancelling the dialog keeps the previous connection string.
-                    return value;
+                        //设置需要显示的数据源
+                        dialog.SelectedDataSource = DataSource.SqlDataSource;
+                        dialog.SelectedDataProvider = DataProvider.SqlDataProvider;
+
+                        // Prefills the dialog with the current connection string so the user edits
+                        // rather than retypes it.
+                        if (value != null) dialog.ConnectionString = value.ToString();
+
+                        if (DataConnectionDialog.Show(dialog, null) == DialogResult.OK)
+                        {
+                            return dialog.ConnectionString;
+                        }
+
+                        // Cancelling the dialog keeps the previous connection string.
+                        return value;
+                    }
                 }
 
                 return value;

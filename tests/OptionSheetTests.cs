@@ -78,6 +78,21 @@ namespace KingshopAutoSync.Tests
         }
 
         [Fact]
+        public void StartHoldsTheSingleInstanceNameWhileTheWindowIsOpen()
+        {
+            bool createNew = true;
+            Answer<FMainForm>(() => typeof(FMainForm).Assembly.EntryPoint.Invoke(null, null), window =>
+            {
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+                new System.Threading.Mutex(false, GlobalStaticVariable.ProcessName, out createNew).Dispose();
+                window.Close();
+            });
+
+            Assert.False(createNew);
+        }
+
+        [Fact]
         public void SheetHoldsGroupsInCallOrderWithReadOnlyVersion()
         {
             PropertyDescriptorCollection sheet = Sheet();

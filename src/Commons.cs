@@ -27,7 +27,7 @@ namespace Torvoza.Kingshop.Commons
         public static readonly string RootPath = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
     }
 
-    public static class UstomConvert
+    public static class CustomConvert
     {
         public static bool ToBool(string value, bool defaultValue)
         {

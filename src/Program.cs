@@ -32,7 +32,7 @@ namespace KingshopAutoSync
 
                 // A missing or unparsable setting falls back to false, so the classic main window
                 // opens.
-                if (UstomConvert.ToBool(Common.GetSettingsValue("IsNewFMainForm", ""), false))
+                if (CustomConvert.ToBool(Common.GetSettingsValue("IsNewFMainForm", ""), false))
                 {
                     Application.Run(new NewFMainForm());
                 }

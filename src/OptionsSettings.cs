@@ -54,12 +54,12 @@ namespace KingshopAutoSync
             },
             set = (Value) =>
             {
-                int AutoPostApartHours = Value.ConvertToInt();
+                int AutoReturnApartHours = Value.ConvertToInt();
                 // Accepts 1..23 hours only; anything else is silently ignored and the old value
                 // kept.
-                if (AutoPostApartHours >= 1 && AutoPostApartHours < 24)
+                if (AutoReturnApartHours >= 1 && AutoReturnApartHours < 24)
                 {
-                    Utils.WriteToPrivateProfile("KingshopAutoSync", "Time", "AutoReturnApartHours", AutoPostApartHours.ToString());
+                    Utils.WriteToPrivateProfile("KingshopAutoSync", "Time", "AutoReturnApartHours", AutoReturnApartHours.ToString());
                 }
             }
         };
@@ -160,8 +160,8 @@ namespace KingshopAutoSync
             },
             set = (Value) =>
             {
-                string AutoUpdateOnlineStatus = Value.ConvertToString();
-                Utils.WriteToPrivateProfile("KingshopAutoSync", "KingshopAutoSyncService", "AutoUpdateOnlineStatusCustomerID", AutoUpdateOnlineStatus);
+                string AutoUpdateOnlineStatusCustomerID = Value.ConvertToString();
+                Utils.WriteToPrivateProfile("KingshopAutoSync", "KingshopAutoSyncService", "AutoUpdateOnlineStatusCustomerID", AutoUpdateOnlineStatusCustomerID);
             }
         };
 
@@ -304,15 +304,15 @@ namespace KingshopAutoSync
         {
             get = () =>
             {
-                int Int32It;
+                int modeValue;
                 string ExecutionMode = Utils.ReadFromPrivateProfile("KingshopAutoSync", "KingshopAutoSyncService", "ExecutionMode");
-                // A failed parse leaves Int32It at 0. Both that and any number outside the enum
+                // A failed parse leaves modeValue at 0. Both that and any number outside the enum
                 // fall back to 不做任何操作, so a corrupt profile value never reaches callers as an
                 // undefined enum member.
-                int.TryParse(ExecutionMode, out Int32It);
-                if (Enum.IsDefined(typeof(EExecutionMode), Int32It))
+                int.TryParse(ExecutionMode, out modeValue);
+                if (Enum.IsDefined(typeof(EExecutionMode), modeValue))
                 {
-                    return (EExecutionMode)Int32It;
+                    return (EExecutionMode)modeValue;
                 }
                 else
                 {
@@ -694,11 +694,11 @@ namespace KingshopAutoSync
                       // Seeding happens only when the switch has never been written (empty or
                       // whitespace). A stored "0" counts as a decision and is kept even if the
                       // mode later changes.
-                      var ex = Utils.ReadFromPrivateProfile("KingshopAutoSync", "KingshopAutoSyncService", "ExecutionMode");
+                      var executionMode = Utils.ReadFromPrivateProfile("KingshopAutoSync", "KingshopAutoSyncService", "ExecutionMode");
                       var i = 0;
                       // An unreadable or missing ExecutionMode leaves i at 0, and 0 is not in the
                       // seeding list, so the switch then reads as false without being written.
-                      int.TryParse(ex, out i);
+                      int.TryParse(executionMode, out i);
                       // A blank AutoDownloadOnlineGoods entry is seeded from ExecutionMode: if the
                       // stored mode is 仅同步库存, 同步库存并下载订单 or 同步库存并下载订单并自动配货 (4), the getter writes "1" back to
                       // the profile and returns true. Once the entry holds any text, the mode is
@@ -869,8 +869,8 @@ namespace KingshopAutoSync
             // The two thread-count options are shown only when EnableMultiThreaded in the profile
             // converts to true. This class never writes that key, so it has to be set in the file
             // by other means.
-            var enableM = CommonExtend.Utils.ReadFromPrivateProfile("KingshopAutoSync", "KingshopAutoSyncService", "EnableMultiThreaded");
-            if (CommonExtend.ConvertService.ConvertToBool(enableM))
+            var enableMultiThreaded = CommonExtend.Utils.ReadFromPrivateProfile("KingshopAutoSync", "KingshopAutoSyncService", "EnableMultiThreaded");
+            if (CommonExtend.ConvertService.ConvertToBool(enableMultiThreaded))
             {
                 CommonExtend.BusinessCommon.AddPropOptions(propOptions, "通用", "同步库存线程数量",
                     "指定同步库存任务的线程数量，最小值1，最大值100。如果不想使用多线程，请设置为空或者0", typeof(int), StockSyncThreadQuantity);
@@ -881,8 +881,8 @@ namespace KingshopAutoSync
 
             // The no-barcode auto-split options are likewise gated on a profile key that nothing
             // here sets.
-            var enableA = CommonExtend.Utils.ReadFromPrivateProfile("KingshopAutoSync", "KingshopAutoSyncService", "EnableAutoSplitNoBarCodeRetailOrderByStandard");
-            if (CommonExtend.ConvertService.ConvertToBool(enableA))
+            var enableAutoSplitNoBarCode = CommonExtend.Utils.ReadFromPrivateProfile("KingshopAutoSync", "KingshopAutoSyncService", "EnableAutoSplitNoBarCodeRetailOrderByStandard");
+            if (CommonExtend.ConvertService.ConvertToBool(enableAutoSplitNoBarCode))
             {
                 CommonExtend.BusinessCommon.AddPropOptions(propOptions, "通用", "自动拆分关闭无条码货品订单", "是否开启自动拆分关闭无条码货品订单功能",
                 typeof(bool), IsOpenAutoSplitNoBarCodeRetailOrder);

@@ -486,8 +486,7 @@ namespace KingshopAutoSync
         {
             get = () =>
             {
-                var val = Utils.ReadFromPrivateProfile("KingshopAutoSync", "KingshopAutoSyncService", "StockSyncThreadQuantity");
-                return val.ConvertToInt();
+                return Utils.ReadFromPrivateProfile("KingshopAutoSync", "KingshopAutoSyncService", "StockSyncThreadQuantity").ConvertToInt();
             },
             set = (value) =>
             {
@@ -510,7 +509,7 @@ namespace KingshopAutoSync
             {
                 int processSortingCount = value.ConvertToInt();
              
-                Utils.WriteToPrivateProfile("KingshopAutoSync", "KingshopAutoSyncService", "ProcessSortingCount", processSortingCount.ToString()); ;
+                Utils.WriteToPrivateProfile("KingshopAutoSync", "KingshopAutoSyncService", "ProcessSortingCount", processSortingCount.ToString());
             }
         };
 
@@ -526,7 +525,7 @@ namespace KingshopAutoSync
                 // splitting. This setter stores any integer, so that limit applies where the value
                 // is used.
                 int separateOrderDownloadTime = value.ConvertToInt();
-                Utils.WriteToPrivateProfile("KingshopAutoSync", "KingshopAutoSyncService", "SplitOrderDownTime", separateOrderDownloadTime.ToString()); ;
+                Utils.WriteToPrivateProfile("KingshopAutoSync", "KingshopAutoSyncService", "SplitOrderDownTime", separateOrderDownloadTime.ToString());
             }
         };
 
@@ -595,8 +594,7 @@ namespace KingshopAutoSync
             set = a =>
             {
                 var v = a.ConvertToString();
-                // v is already a string, so ToString only keeps the value as is.
-                Utils.WriteToPrivateProfile("KingshopAutoSync", "KingshopAutoSyncService", "ReturnAutoRestoreCustomerByStandard", v.ToString());
+                Utils.WriteToPrivateProfile("KingshopAutoSync", "KingshopAutoSyncService", "ReturnAutoRestoreCustomerByStandard", v);
             }
         };
 
@@ -630,8 +628,7 @@ namespace KingshopAutoSync
         {
             get = () =>
             {
-                var val = Utils.ReadFromPrivateProfile("KingshopAutoSync", "KingshopAutoSyncService", "OrderDownloadThreadQuantity");
-                return val.ConvertToInt();
+                return Utils.ReadFromPrivateProfile("KingshopAutoSync", "KingshopAutoSyncService", "OrderDownloadThreadQuantity").ConvertToInt();
             },
             set = (value) =>
             {
@@ -680,7 +677,7 @@ namespace KingshopAutoSync
             set = a =>
             {
                 var v = a.ConvertToString();
-                Utils.WriteToPrivateProfile("KingshopAutoSync", "KingshopAutoSyncService", "AutoSplitNoBarCodeRetailOrderByStandard", v.ToString());
+                Utils.WriteToPrivateProfile("KingshopAutoSync", "KingshopAutoSyncService", "AutoSplitNoBarCodeRetailOrderByStandard", v);
             }
         };
 
@@ -700,11 +697,11 @@ namespace KingshopAutoSync
                       // seeding list, so the switch then reads as false without being written.
                       int.TryParse(executionMode, out i);
                       // A blank AutoDownloadOnlineGoods entry is seeded from ExecutionMode: if the
-                      // stored mode is 仅同步库存, 同步库存并下载订单 or 同步库存并下载订单并自动配货 (4), the getter writes "1" back to
+                      // stored mode is 仅同步库存, 同步库存并下载订单 or 同步库存并下载订单并自动配货, the getter writes "1" back to
                       // the profile and returns true. Once the entry holds any text, the mode is
                       // never consulted again, and the setter always writes an explicit "1" or
                       // "0".
-                      if (new[] {(int) EExecutionMode.仅同步库存, (int) EExecutionMode.同步库存并下载订单, 4 }.Contains(i))
+                      if (new[] {(int) EExecutionMode.仅同步库存, (int) EExecutionMode.同步库存并下载订单, (int) EExecutionMode.同步库存并下载订单并自动配货 }.Contains(i))
                       {
                           str = "1";
                           Utils.WriteToPrivateProfile("KingshopAutoSync", "KingshopAutoSyncService", "AutoDownloadOnlineGoods", str);
